@@ -417,15 +417,15 @@ public class CameraTumble : MonoBehaviour
                 }
             }
             // Moves blocks from the larger colour to the smaller one. For example, red_count 29
-            // and blue_count 19 give bases 5, and j runs from 0 to 6, so 7 red blocks turn blue.
-            // When the counts are equal, the else branch still recolours 2 blue blocks.
+            // and blue_count 19 give bases 5, and j runs from 0 to 4, so 5 red blocks turn blue.
+            // When the counts are equal, nothing is recoloured.
             if (SceneManager.GetActiveScene().name == "color_game_2p")
             {
                 int bases = 0;
                 if (red_count > blue_count)
                 {
                     bases = (red_count - blue_count) / 2;
-                    for (int j = 0; j <= bases + 1; j++)
+                    for (int j = 0; j < bases; j++)
                     {
                         red_block[j].tag = "blue";
                         red_block[j].GetComponent<Renderer>().material = colors[1];
@@ -435,7 +435,7 @@ public class CameraTumble : MonoBehaviour
                 else
                 {
                     bases = (blue_count - red_count) / 2;
-                    for (int j = 0; j <= bases + 1; j++)
+                    for (int j = 0; j < bases; j++)
                     {
                         blue_block[j].tag = "red";
                         blue_block[j].GetComponent<Renderer>().material = colors[0];
@@ -1186,8 +1186,7 @@ public class CameraTumble : MonoBehaviour
         // save_casino_num cycles 0, 1, 2, 0.
         for (int i = 0; i < dont_touch.Length; i++)
         {
-            // The loop stops at the first entry whose test passes, so the accept branch is reached
-            // as soon as dont_touch[0] does not match.
+            // The accept branch is taken at the last entry only, once no entry has matched.
             if (dont_touch[i].name == desire_number | (rnd_machine_1 > 5) | desire_number_saver[0] == desire_number | desire_number_saver[1] == desire_number | desire_number_saver[2] == desire_number)
             {
                 machine_on();
@@ -1197,7 +1196,7 @@ public class CameraTumble : MonoBehaviour
                 Allow_to_ping = false;
                 break;
             }
-            else if (dont_touch[i].name != desire_number && rnd_machine_1 <= 5)
+            else if (i == dont_touch.Length - 1 && dont_touch[i].name != desire_number && rnd_machine_1 <= 5)
             {
                 animation_play = false;
                 Allow_to_ping = true;

@@ -24,9 +24,7 @@ public class menu_script : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The stored value is set to 0 before it is read, so every scene loads with sound on
-        // whatever was saved before.
-        PlayerPrefs.SetInt("sound", 0);
+        // The saved setting is read as it is; 0 (sound on) when nothing was saved.
         sound = PlayerPrefs.GetInt("sound");
         p1 = PlayerPrefs.GetString("p1");
         p2 = PlayerPrefs.GetString("p2");
