@@ -59,7 +59,7 @@ public class Game
                 case "enter": Named(words[1]).SendMessage("OnTriggerEnter", Named(words[2]).GetComponent<Collider>()); break;
                 case "hit": Named(words[1]).SendMessage("OnCollisionEnter", new Collision(new Vector3(0, Number(words[2]), 0))); break;
                 case "wait": frames = (int)Math.Round(Number(words[1]) / Engine.step); break;
-                case "show": Show(words[1]); break;
+                case "show": Show(string.Join(" ", words.Skip(1))); break;
                 case "find": output.WriteLine(string.Join(" ", GameObject.FindGameObjectsWithTag(words[1]).Select(o => o.name))); break;
                 default: throw new ArgumentException($"unknown command {words[0]}");
             }
