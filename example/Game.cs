@@ -51,7 +51,7 @@ public class Game
                 case "press":
                     Input.mousePosition = words.Length > 2
                         ? new Vector3(Number(words[1]), Number(words[2]))
-                        : Camera.main.WorldToScreenPoint(Named(words[1]).transform.position);
+                        : (Camera.main ?? throw new ArgumentException("no camera in this scene")).WorldToScreenPoint(Named(words[1]).transform.position);
                     Input.SetMouseButton(true);
                     break;
                 case "move": Input.mousePosition += new Vector3(Number(words[1]), Number(words[2])); break;
@@ -64,9 +64,9 @@ public class Game
                 default: throw new ArgumentException($"unknown command {words[0]}");
             }
         }
-        catch (Exception e) when (e is ArgumentException or IndexOutOfRangeException or FormatException)
+        catch (Exception e)
         {
-            output.WriteLine($"{line}: {(e is ArgumentException ? e.Message : "missing or wrong value")}");
+            output.WriteLine($"{line}: {(e is IndexOutOfRangeException or FormatException ? "missing or wrong value" : e.Message)}");
         }
         for (int i = 0; i < frames && !Quit; i++) Engine.Frame();
     }

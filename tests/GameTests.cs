@@ -216,7 +216,10 @@ public class GameTests
         Random.InitState(1);
         play.Run("button machine_on");
         Assert.False(Get<CanvasGroup>("Casino_Machine").blocksRaycasts);
-        play.Run("wait 2.45");
+        play.Run("wait 1");
+        Assert.Equal(("handle", "roling_number"), (Get<Animator>("handle").state, Get<Animator>("num_machine_1").state));
+        Assert.True(Tumble.animation_play);
+        play.Run("wait 1.45");
         Assert.Equal("38", Text("num_target"));
         Assert.Equal((1, "38"), (Alpha("num_machine_fix_1"), Text("num_machine_fix_1") + Text("num_machine_fix_2")));
         Assert.Equal(new[] { 0, 0, 0 }, new[] { "38", "38_d0", "38_d1" }.Select(n => GameObject.Find(n).layer));
