@@ -27,11 +27,12 @@ public static class Scenes
 
     static T Add<T>(string name) where T : Component, new() => Obj(name).AddComponent<T>();
 
-    static void Panel(string name, float alpha)
+    static GameObject Panel(string name, float alpha)
     {
         var group = Add<CanvasGroup>(name);
         group.alpha = alpha;
         group.interactable = group.blocksRaycasts = alpha > 0;
+        return group.gameObject;
     }
 
     static void MainMenu()
@@ -66,18 +67,14 @@ public static class Scenes
         foreach (var name in new[] { "tuto_block", "player_1_turn", "player_2_turn", "player_3_turn", "loading_txt" }) Add<Animator>(name);
         if (casino)
         {
-            Panel("Casino_Machine", 1);
-            GameObject.Find("Casino_Machine").AddComponent<AudioSource>();
+            Panel("Casino_Machine", 1).AddComponent<AudioSource>();
             Add<AudioSource>("body");
             for (int i = 1; i <= 2; i++)
             {
-                var digit = Obj("num_machine_" + i);
+                var digit = Panel("num_machine_" + i, 0);
                 digit.AddComponent<Text>();
-                digit.AddComponent<CanvasGroup>().alpha = 0;
                 digit.AddComponent<Animator>();
-                var fix = Obj("num_machine_fix_" + i);
-                fix.AddComponent<CanvasGroup>().alpha = 0;
-                fix.AddComponent<Text>();
+                Panel("num_machine_fix_" + i, 0).AddComponent<Text>();
             }
             Add<Animator>("handle");
             Add<Text>("num_target");

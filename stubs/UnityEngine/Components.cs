@@ -130,13 +130,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public float pitch = 1, volume = 1;
-        public AudioClip clip;
+        public float pitch = 1;
         /// <summary>What was played last, at what volume, and how many times anything was played.</summary>
         public string played { get; private set; }
         public float playedVolume { get; private set; }
         public int plays { get; private set; }
-        public void Play() => Record(clip == null ? name : clip.name, volume);
+        public void Play() => Record(name, 1);
         public void PlayOneShot(AudioClip clip, float volumeScale) => Record(clip.name, volumeScale);
         void Record(string what, float vol) { played = what; playedVolume = vol; plays++; }
     }
@@ -147,9 +146,9 @@ namespace UnityEngine
         public bool interactable = true, blocksRaycasts = true;
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {

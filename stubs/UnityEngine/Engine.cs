@@ -49,7 +49,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> Running() =>
-            objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled && s.gameObject.activeInHierarchy).ToList();
+            objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled && s.gameObject.activeInHierarchy).ToList();
 
         /// <summary>One frame: Start, FixedUpdate, Update, the due Invokes and coroutines, LateUpdate; then a pending scene loads.</summary>
         public static void Frame()
