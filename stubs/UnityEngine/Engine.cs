@@ -109,11 +109,7 @@ namespace UnityEngine
                 methods[key] = m = key.Item1.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == key.Item3);
             if (m == null) return;
-            try
-            {
-                var result = m.Invoke(target, arg == null ? null : new[] { arg });
-                if (result is IEnumerator routine) Step(new Pending(target, routine));
-            }
+            try { m.Invoke(target, arg == null ? null : new[] { arg }); }
             catch (TargetInvocationException e) { Log(target, method, e.InnerException); }
         }
 
