@@ -85,7 +85,7 @@ public static class Scenes
         var touch = Add<touch_pers>("touch");
         var cam = Obj("Main Camera", new Vector3(0, 18 * BlockHeight / 2, -40), "MainCamera");
         cam.AddComponent<Camera>();
-        cam.AddComponent<PanCamera>();
+        cam.AddComponent<PanCamera>().mouseSensitivity = 0.05f;
         var tumble = cam.AddComponent<CameraTumble>();
         tumble.tch_pres = touch;
         tumble.menu_scr = menu;

@@ -679,7 +679,7 @@ public class CameraTumble : MonoBehaviour
             }
             // Pressing a drag part turns both drag colliders of that block into triggers, so it
             // can slide out past its neighbours. off_trigger turns them back.
-            if (hit.transform.tag == "Drag_Block") // flip block //
+            if (hit.transform != null && hit.transform.tag == "Drag_Block") // flip block //
             {
                 Dragable_part_of_block = hit.collider.transform;
                 Transform parent_of_draggable = Dragable_part_of_block.transform.parent;
@@ -695,7 +695,7 @@ public class CameraTumble : MonoBehaviour
             // All other blocks are frozen and full gravity applies only to it, until look_off runs
             // 1.3 seconds later.
             if (
-                 Putting_block_down
+                 Putting_block_down && hit.collider != null
                  && (
                  hit.collider.transform == xform.transform
                  | hit.collider.transform == xform.transform.GetChild(0).transform
@@ -707,7 +707,7 @@ public class CameraTumble : MonoBehaviour
                 blocks_free = GameObject.FindGameObjectsWithTag("block");
                 for (int i = 0; i < blocks_free.Length; i++)
                 {
-                    if (blocks_free[i].name != xform.name)
+                    if (blocks_free[i] != xform.gameObject)
                     {
                         blocks_free[i].GetComponent<Rigidbody>().isKinematic = true;
                     }
@@ -716,14 +716,14 @@ public class CameraTumble : MonoBehaviour
                 {
                     for (int i = 0; i < red_block.Length; i++)
                     {
-                        if (red_block[i].name != xform.name)
+                        if (red_block[i] != xform.gameObject)
                         {
                             red_block[i].GetComponent<Rigidbody>().isKinematic = true;
                         }
                     }
                     for (int i = 0; i < blue_block.Length; i++)
                     {
-                        if (blue_block[i].name != xform.name)
+                        if (blue_block[i] != xform.gameObject)
                         {
                             blue_block[i].GetComponent<Rigidbody>().isKinematic = true;
                         }
@@ -732,7 +732,7 @@ public class CameraTumble : MonoBehaviour
                     {
                         for (int i = 0; i < green_block.Length; i++)
                         {
-                            if (green_block[i].name != xform.name)
+                            if (green_block[i] != xform.gameObject)
                             {
                                 green_block[i].GetComponent<Rigidbody>().isKinematic = true;
                             }

@@ -18,8 +18,8 @@ public class PanCamera : MonoBehaviour
 		if (Input.GetMouseButton(0)) // We only care about one button for simplicity
 		{
 			Vector3 delta = Input.mousePosition - lastPosition;
-			// Only vertical drag pans, and the move scales with frame time and mouseSensitivity.
-			transform.Translate(0, delta.y * Time.deltaTime * mouseSensitivity, 0);
+			// Only vertical drag pans, and the move scales with mouseSensitivity.
+			transform.Translate(0, delta.y * mouseSensitivity, 0);
 			lastPosition = Input.mousePosition;
 		}
 	}

@@ -347,8 +347,7 @@ public class menu_script : MonoBehaviour
         }
     }
     /// <summary>
-    /// Flips sound between 0 and 1 and mutes or unmutes this scene's sources; the casino sources
-    /// are set only in Start.
+    /// Flips sound between 0 and 1 and mutes or unmutes this scene's sources, the casino ones too.
     /// </summary>
     public void sound_on_off()
     {
@@ -368,6 +367,11 @@ public class menu_script : MonoBehaviour
                 GameObject.Find("btn").GetComponent<AudioSource>().mute = true;
                 GameObject.Find("btn_1").GetComponent<AudioSource>().mute = true;
             }
+            if (SceneManager.GetActiveScene().name == "casino_game")
+            {
+                GameObject.Find("Casino_Machine").GetComponent<AudioSource>().mute = true;
+                GameObject.Find("body").GetComponent<AudioSource>().mute = true;
+            }
         }
         else
         {
@@ -384,6 +388,11 @@ public class menu_script : MonoBehaviour
             {
                 GameObject.Find("btn").GetComponent<AudioSource>().mute = false;
                 GameObject.Find("btn_1").GetComponent<AudioSource>().mute = false;
+            }
+            if (SceneManager.GetActiveScene().name == "casino_game")
+            {
+                GameObject.Find("Casino_Machine").GetComponent<AudioSource>().mute = false;
+                GameObject.Find("body").GetComponent<AudioSource>().mute = false;
             }
         }
     }

@@ -55,10 +55,11 @@ public class GameTests
     public void DragSidewaysOrbitsAndUpDownPans()
     {
         var play = Match("regular_game", 1).Run("press 400 590", "move 100 0");
+        Assert.DoesNotContain("Exception", play.Output.ToString());
         Assert.Equal(MathF.Sin(15 * MathF.PI / 180), T("camParent").rotation.y, 3);
         Assert.Equal(5.4f, T("Main Camera").position.y, 3);
         play.Run("move 0 100");
-        Assert.Equal(5.4f + 100 * Engine.step * 1.3f, T("Main Camera").position.y, 3);
+        Assert.Equal(5.4f + 100 * Get<PanCamera>("Main Camera").mouseSensitivity, T("Main Camera").position.y, 3);
         play.Run("move 0 100000");
         Assert.Equal(42, T("Main Camera").position.y);
         play.Run("move 0 -200000");
@@ -141,7 +142,8 @@ public class GameTests
         Assert.Equal(T("slot_0").position, T("25").position);
         Assert.Equal(1, Tumble.targetwaypoint);
         Assert.InRange(T("Main Camera").position.y, 6, 14.6f);
-        play.Run("press 25");
+        play.Run("press 400 590", "release", "press 25");
+        Assert.DoesNotContain("Exception", play.Output.ToString());
         Assert.True(Get<Rigidbody>("24").isKinematic && !Get<Rigidbody>("25").isKinematic);
         Assert.Equal(-9.88f, Physics.gravity.y);
         Assert.Equal("grey", Get<Renderer>("25").material.name);

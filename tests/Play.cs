@@ -15,6 +15,7 @@ public class Play
 
     public Play(params string[] lines)
     {
+        System.Console.SetOut(Output);
         Game = new Game(Output);
         Random.InitState(7);
         Run(lines);
