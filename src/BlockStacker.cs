@@ -52,15 +52,15 @@ public class BlockStacker : MonoBehaviour
 
         
     }
-    void OnTriggerEnter(Collider name)
+    void OnTriggerEnter(Collider other)
     {
         // Non-short-circuit | works here since every operand is a plain tag comparison; any of the
         // four tags starts a placement.
-        if (name.tag == "block" | name.tag == "green" | name.tag == "red" | name.tag == "blue" )
+        if (other.tag == "block" | other.tag == "green" | other.tag == "red" | other.tag == "blue" )
         {
 
             camera_tumble.y_axises_parent = Camera.main.transform.position.y;
-            camera_tumble.xform = name.transform;
+            camera_tumble.xform = other.transform;
             // The block is moved to the origin before its colliders are turned off, so it cannot
             // keep touching the stack while it is handed over.
             camera_tumble.xform.transform.position = new Vector3(0, 0, 0);
@@ -113,7 +113,7 @@ public class BlockStacker : MonoBehaviour
                 }
             }
 
-            name.GetComponent<Collider>().enabled = false;
+            other.GetComponent<Collider>().enabled = false;
             camera_tumble.xform.transform.GetChild(0).GetComponent<Collider>().enabled = false;
             camera_tumble.xform.transform.GetChild(1).GetComponent<Collider>().enabled = false;
             if (SceneManager.GetActiveScene().name != "casino_game")
@@ -164,9 +164,9 @@ public class BlockStacker : MonoBehaviour
             Loser_triggers = GameObject.FindGameObjectsWithTag("loser");
             // Trigger walls are turned off during the placement so the moving block does not set
             // them off.
-            foreach (GameObject lossers in GameObject.FindGameObjectsWithTag("Trigger_wall"))
+            foreach (GameObject wall in GameObject.FindGameObjectsWithTag("Trigger_wall"))
             {
-                lossers.GetComponent<Collider>().enabled = false;
+                wall.GetComponent<Collider>().enabled = false;
             }
 
 

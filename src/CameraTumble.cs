@@ -96,9 +96,9 @@ public class CameraTumble : MonoBehaviour
     /// <summary>
     /// Throws on an empty string. Every tag in block_tag is non-empty.
     /// </summary>
-    char first_letter(string letter)
+    char first_letter(string word)
     {
-        return letter[0];
+        return word[0];
     }
 
     /// <summary>

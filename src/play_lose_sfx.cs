@@ -7,9 +7,9 @@ using UnityEngine;
 public class play_lose_sfx : MonoBehaviour
 {
     public CameraTumble camera_tumble;
-    void OnTriggerEnter(Collider name)
+    void OnTriggerEnter(Collider other)
     {
-        if (name.tag == "block" | name.tag == "green" | name.tag == "red" | name.tag == "blue" | name.tag == "Finish" )
+        if (other.tag == "block" | other.tag == "green" | other.tag == "red" | other.tag == "blue" | other.tag == "Finish" )
         {
             camera_tumble.block_count_warn = camera_tumble.block_count_warn + 1;
         }

@@ -13,11 +13,11 @@ public class show_losers : MonoBehaviour
     public menu_script menu_scr;
     public CameraTumble camera_tumble;
  
-    private void OnTriggerEnter(Collider name)
+    private void OnTriggerEnter(Collider other)
     {
         // Only these tags count; any other collider entering the zone is ignored, though the
         // threshold check below still runs.
-        if (name.tag == "block"|| name.tag == "green" || name.tag == "red" || name.tag == "blue" || name.tag == "Finish")
+        if (other.tag == "block"|| other.tag == "green" || other.tag == "red" || other.tag == "blue" || other.tag == "Finish")
         {
 
             camera_tumble.count_blocks += 1;

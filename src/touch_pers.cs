@@ -8,7 +8,7 @@ public class touch_pers : MonoBehaviour
 {
     public GameObject gObj;
     Plane objPlane;
-    Vector3 m0;
+    Vector3 grabOffset;
 
     
     Ray GenerateMouseRay()
@@ -41,9 +41,9 @@ public class touch_pers : MonoBehaviour
 
                 float rayDistance;
                 objPlane.Raycast(mRay, out rayDistance);
-                // m0 keeps the grab offset, so the block does not jump to centre itself under the
+                // Keeping the grab offset stops the block from jumping to centre itself under the
                 // cursor.
-                m0 = gObj.transform.position - mRay.GetPoint(rayDistance);
+                grabOffset = gObj.transform.position - mRay.GetPoint(rayDistance);
                 GameObject.Find("block_out").GetComponent<AudioSource>().Play();
             }
         }
@@ -56,7 +56,7 @@ public class touch_pers : MonoBehaviour
                 float rayDistance;
                 if (objPlane.Raycast(mRay, out rayDistance))
                 {
-                    gObj.transform.position = mRay.GetPoint(rayDistance) + m0;
+                    gObj.transform.position = mRay.GetPoint(rayDistance) + grabOffset;
                 }
             }
         }
