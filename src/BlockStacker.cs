@@ -63,7 +63,7 @@ public class BlockStacker : MonoBehaviour
             camera_tumble.xform = other.transform;
             // The block is moved to the origin before its colliders are turned off, so it cannot
             // keep touching the stack while it is handed over.
-            camera_tumble.xform.transform.position = new Vector3(0, 0, 0);
+            camera_tumble.xform.position = new Vector3(0, 0, 0);
 
             blocks_free = GameObject.FindGameObjectsWithTag("block");
             for (int i = 0; i < blocks_free.Length; ++i)
@@ -114,14 +114,14 @@ public class BlockStacker : MonoBehaviour
             }
 
             other.GetComponent<Collider>().enabled = false;
-            camera_tumble.xform.transform.GetChild(0).GetComponent<Collider>().enabled = false;
-            camera_tumble.xform.transform.GetChild(1).GetComponent<Collider>().enabled = false;
+            camera_tumble.xform.GetChild(0).GetComponent<Collider>().enabled = false;
+            camera_tumble.xform.GetChild(1).GetComponent<Collider>().enabled = false;
             if (SceneManager.GetActiveScene().name != "casino_game")
             {
-                camera_tumble.xform.transform.GetChild(2).GetComponent<Collider>().enabled = false;
+                camera_tumble.xform.GetChild(2).GetComponent<Collider>().enabled = false;
             }
             // Kinematic keeps physics from moving the block while Update steers it by hand.
-            camera_tumble.xform.transform.transform.GetComponent<Rigidbody>().isKinematic = true;
+            camera_tumble.xform.GetComponent<Rigidbody>().isKinematic = true;
             // Child 3 holds an animated, rendered part that exists outside the casino scene and is
             // hidden once the block is picked.
             if (SceneManager.GetActiveScene().name != "casino_game")
@@ -160,8 +160,6 @@ public class BlockStacker : MonoBehaviour
                 menu_scr.Player_number = 0;
             }
             
-            GameObject[] Loser_triggers;
-            Loser_triggers = GameObject.FindGameObjectsWithTag("loser");
             // Trigger walls are turned off during the placement so the moving block does not set
             // them off.
             foreach (GameObject wall in GameObject.FindGameObjectsWithTag("Trigger_wall"))
@@ -188,7 +186,7 @@ public class BlockStacker : MonoBehaviour
         let_down = false;
         camera_tumble.xform.position = camera_tumble.block_place[camera_tumble.targetwaypoint].position;
         camera_tumble.xform.rotation = camera_tumble.block_place[camera_tumble.targetwaypoint].rotation;
-        camera_tumble.dont_touch[camera_tumble.tmp_d_touch] = camera_tumble.xform.transform;
+        camera_tumble.dont_touch[camera_tumble.tmp_d_touch] = camera_tumble.xform;
         // dont_touch works as a ring of six slots (indices 0 to 5), so the oldest entry is
         // overwritten first.
         if (camera_tumble.tmp_d_touch < 5)
@@ -200,7 +198,7 @@ public class BlockStacker : MonoBehaviour
             camera_tumble.tmp_d_touch = 0;
         }
 
-        camera_tumble.xform.transform.GetComponent<Collider>().enabled = true;
+        camera_tumble.xform.GetComponent<Collider>().enabled = true;
         
         // Waypoints 0 to 53 are filled in order; placing on waypoint 53 ends the game instead of
         // moving the index on.
@@ -264,16 +262,16 @@ public class BlockStacker : MonoBehaviour
         GameObject.Find("p3_end_num").GetComponent<Text>().text = camera_tumble.p3_trasn.ToString();
         if (camera_tumble.loser_player == 0)
         {
-            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p1.ToString();
+            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p1;
         }
         if (camera_tumble.loser_player == 1)
         {
-            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p2.ToString();
+            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p2;
         }
         // The third player can only be the loser in a three-player game (number_of_players 2).
         if ((menu_scr.number_of_players == 2) && (camera_tumble.loser_player == 2))
         {
-            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p3.ToString();
+            GameObject.Find("loser_player").GetComponent<Text>().text = menu_scr.p3;
         }
     }
 }

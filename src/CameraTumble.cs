@@ -226,11 +226,11 @@ public class CameraTumble : MonoBehaviour
         for (int i = 0; i < dont_touch.Length; i++)
         {
             dont_touch[i].tag = "Finish";
-            dont_touch[i].transform.GetChild(0).tag = "Finish";
-            dont_touch[i].transform.GetChild(1).tag = "Finish";
+            dont_touch[i].GetChild(0).tag = "Finish";
+            dont_touch[i].GetChild(1).tag = "Finish";
             if (SceneManager.GetActiveScene().name != "casino_game")
             {
-                dont_touch[i].transform.GetChild(2).tag = "Finish";
+                dont_touch[i].GetChild(2).tag = "Finish";
             }
         }
 
@@ -481,9 +481,9 @@ public class CameraTumble : MonoBehaviour
             for (int i = 0; i < dont_touch.Length; i++)
             {
                 dont_touch[i].tag = "Finish";
-                dont_touch[i].transform.GetChild(0).tag = "Finish";
-                dont_touch[i].transform.GetChild(1).tag = "Finish";
-                dont_touch[i].transform.GetChild(2).tag = "Finish";
+                dont_touch[i].GetChild(0).tag = "Finish";
+                dont_touch[i].GetChild(1).tag = "Finish";
+                dont_touch[i].GetChild(2).tag = "Finish";
             }
         }
 
@@ -499,7 +499,7 @@ public class CameraTumble : MonoBehaviour
         // 60 fps.
         if (Putting_block_down && targetwaypoint < block_place.Length)
         {
-            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, block_place[targetwaypoint].transform.position.y + 3.5f, 2.5f * Time.deltaTime), transform.position.z);
+            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, block_place[targetwaypoint].position.y + 3.5f, 2.5f * Time.deltaTime), transform.position.z);
         }
         if (back_to_defult_view)
         {
@@ -659,18 +659,18 @@ public class CameraTumble : MonoBehaviour
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
 
-                if (hit.collider != null && hit.collider != null)
+                if (hit.collider != null)
                 {
                     if (SceneManager.GetActiveScene().name != "casino_game")
                     {
                         // A press on anything outside the block with the open frame closes that
                         // frame again and re-enables its collider.
-                        if (!Putting_block_down && block_name != null && hit.collider.transform.parent != null && hit.collider.transform.parent != block_name.transform)
+                        if (!Putting_block_down && block_name != null && hit.collider.transform.parent != null && hit.collider.transform.parent != block_name)
                         {
-                            block_name.transform.GetChild(2).GetComponent<Collider>().enabled = true;
+                            block_name.GetChild(2).GetComponent<Collider>().enabled = true;
                             block_name.GetChild(3).GetComponent<Animator>().enabled = false;
-                            block_name.transform.GetChild(3).GetComponent<Animator>().Play("frame_back");
-                            block_name.transform.GetChild(3).GetComponent<Renderer>().enabled = false;
+                            block_name.GetChild(3).GetComponent<Animator>().Play("frame_back");
+                            block_name.GetChild(3).GetComponent<Renderer>().enabled = false;
                         }
                     }
 
@@ -682,7 +682,7 @@ public class CameraTumble : MonoBehaviour
             if (hit.transform != null && hit.transform.tag == "Drag_Block") // flip block //
             {
                 Dragable_part_of_block = hit.collider.transform;
-                Transform parent_of_draggable = Dragable_part_of_block.transform.parent;
+                Transform parent_of_draggable = Dragable_part_of_block.parent;
 
                 parent_of_draggable.GetChild(0).GetComponent<Collider>().isTrigger = true;
                 parent_of_draggable.GetChild(1).GetComponent<Collider>().isTrigger = true;
@@ -697,9 +697,9 @@ public class CameraTumble : MonoBehaviour
             if (
                  Putting_block_down && hit.collider != null
                  && (
-                 hit.collider.transform == xform.transform
-                 | hit.collider.transform == xform.transform.GetChild(0).transform
-                 | hit.collider.transform == xform.transform.GetChild(1).transform
+                 hit.collider.transform == xform
+                 | hit.collider.transform == xform.GetChild(0)
+                 | hit.collider.transform == xform.GetChild(1)
                      )
                  )
             {
@@ -743,7 +743,7 @@ public class CameraTumble : MonoBehaviour
                 xform.GetComponent<Rigidbody>().isKinematic = false;
                 if (SceneManager.GetActiveScene().name == "casino_game" | SceneManager.GetActiveScene().name == "regular_game")
                 {
-                    xform.transform.GetComponent<Renderer>().material = deaf;
+                    xform.GetComponent<Renderer>().material = deaf;
                 }
 
                 Invoke("look_off", 1.3f);
@@ -806,13 +806,13 @@ public class CameraTumble : MonoBehaviour
                         {
                             Selected_Block = hit.collider.transform.parent;
                         }
-                        else if (hit.collider.tag != "Drag_Block")
+                        else
                         {
                             Selected_Block = hit.collider.transform;
                         }
 
 
-                        direction = Selected_Block.transform.forward;
+                        direction = Selected_Block.forward;
                         if (GameObject.Find("camParent").transform.localRotation.y > 0)
                         {
                             direction.y = Selected_Block.position.y;
@@ -890,8 +890,8 @@ public class CameraTumble : MonoBehaviour
     {
         if (Dragable_part_of_block != null)
         {
-            Dragable_part_of_block.transform.parent.GetChild(1).GetComponent<Collider>().isTrigger = false;
-            Dragable_part_of_block.transform.parent.GetChild(0).GetComponent<Collider>().isTrigger = false;
+            Dragable_part_of_block.parent.GetChild(1).GetComponent<Collider>().isTrigger = false;
+            Dragable_part_of_block.parent.GetChild(0).GetComponent<Collider>().isTrigger = false;
             Dragable_part_of_block = null;
         }
     }
@@ -1097,16 +1097,15 @@ public class CameraTumble : MonoBehaviour
         for (int i = 0; i < dont_touch.Length; i++)
         {
             dont_touch[i].tag = "Finish";
-            dont_touch[i].transform.GetChild(0).tag = "Finish";
-            dont_touch[i].transform.GetChild(1).tag = "Finish";
+            dont_touch[i].GetChild(0).tag = "Finish";
+            dont_touch[i].GetChild(1).tag = "Finish";
             if (SceneManager.GetActiveScene().name != "casino_game")
             {
-                dont_touch[i].transform.GetChild(2).tag = "Finish";
+                dont_touch[i].GetChild(2).tag = "Finish";
             }
         }
 
         // Re-arms the trigger walls and the held block's first two colliders for the next move.
-        GameObject.FindGameObjectsWithTag("loser");
         GameObject[] trg_wall = GameObject.FindGameObjectsWithTag("Trigger_wall");
         foreach (GameObject w in trg_wall)
         {

@@ -20,8 +20,7 @@ public class touch_pers : MonoBehaviour
         Vector3 mousePosN = Camera.main.ScreenToWorldPoint(mousePosNear);
 
         // The ray runs from the near clip plane toward the far one under the cursor.
-        Ray mr = new Ray(mousePosN, mousePosF - mousePosN);
-        return mr;
+        return new Ray(mousePosN, mousePosF - mousePosN);
     }
     void Update()
     {
