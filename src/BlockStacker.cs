@@ -132,7 +132,6 @@ public class BlockStacker : MonoBehaviour
 
             let_down = true;
             camera_tumble.Putting_block_down = true;
-            //==========for finals=========
             if(menu_scr.Player_number == 0)
             {
                 // Per-player placement totals, shown on the lose menu by Show_menu.

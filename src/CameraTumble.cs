@@ -596,7 +596,7 @@ public class CameraTumble : MonoBehaviour
         // While the machine rolls, new digits are drawn every frame. The first digit is 0 to 4 and
         // the second 0 to 9, so desire_number runs from "00" to "49" and must match a block's
         // name.
-        if (animation_play == true) // casino //
+        if (animation_play == true)
         {
             rnd_machine_1 = Random.Range(0, 5);
             rnd_machine_2 = Random.Range(0, 10);
@@ -610,7 +610,7 @@ public class CameraTumble : MonoBehaviour
         // Only finger 0 orbits. The horizontal change since the last sample, times
         // tumbleSensitivity, becomes degrees of yaw. Orbiting is blocked while tch_pres holds an
         // object.
-        if (Input.touchCount > 0) // cam //
+        if (Input.touchCount > 0)
         {
             foreach (Touch touch in Input.touches)
             {
@@ -648,7 +648,7 @@ public class CameraTumble : MonoBehaviour
             }
         }
 
-        if (Input.GetMouseButtonDown(0)) // cam //
+        if (Input.GetMouseButtonDown(0))
         {
             // The press position and camParent yaw are stored so the release can tell a tap from a
             // drag.
@@ -679,7 +679,7 @@ public class CameraTumble : MonoBehaviour
             }
             // Pressing a drag part turns both drag colliders of that block into triggers, so it
             // can slide out past its neighbours. off_trigger turns them back.
-            if (hit.transform != null && hit.transform.tag == "Drag_Block") // flip block //
+            if (hit.transform != null && hit.transform.tag == "Drag_Block")
             {
                 Dragable_part_of_block = hit.collider.transform;
                 Transform parent_of_draggable = Dragable_part_of_block.parent;
@@ -755,7 +755,7 @@ public class CameraTumble : MonoBehaviour
 
         }
 
-        if (Input.GetMouseButtonUp(0)) // cam //
+        if (Input.GetMouseButtonUp(0))
         {
             Y_Axies_up = Input.mousePosition.y;
             YR_Axies_right = GameObject.Find("camParent").transform.rotation.y;
@@ -784,7 +784,7 @@ public class CameraTumble : MonoBehaviour
 
                     // Tapping a frame opens it on that block and disables the frame's collider
                     // until another block is pressed.
-                    if (hit.collider.tag == "frame")// knock //
+                    if (hit.collider.tag == "frame")
                     {
                         if (SceneManager.GetActiveScene().name != "casino_game")
                         {
@@ -800,7 +800,7 @@ public class CameraTumble : MonoBehaviour
                     // along its forward axis. Its y component is taken from the block's height,
                     // with the sign set by camParent's rotation y component, which is a quaternion
                     // value rather than an angle.
-                    if (if_came_not_moving && hit.collider.tag == "block" | hit.collider.tag == "green" | hit.collider.tag == "red" | hit.collider.tag == "blue" | hit.collider.tag == "Drag_Block" && !Putting_block_down) // cube color/direction //
+                    if (if_came_not_moving && hit.collider.tag == "block" | hit.collider.tag == "green" | hit.collider.tag == "red" | hit.collider.tag == "blue" | hit.collider.tag == "Drag_Block" && !Putting_block_down)
                     {
                         if (hit.collider.tag == "Drag_Block")
                         {
@@ -849,7 +849,7 @@ public class CameraTumble : MonoBehaviour
 
         // Mouse orbiting works like the touch path. Press and release also reset oldInputPosition,
         // so the first held frame does not jump.
-        if (Input.GetMouseButton(0)) // Cam //
+        if (Input.GetMouseButton(0))
         {
             float xAxisChange = Input.mousePosition.x - oldInputPosition.x;
             if (!naturalMotion)
@@ -954,7 +954,7 @@ public class CameraTumble : MonoBehaviour
 
         // Player_number 0, 1 and 2 mean red, blue and green. number_of_players uses the same
         // zero-based count as "num_of_players".
-        switch (menu_scr.Player_number) // what turn //
+        switch (menu_scr.Player_number)
         {
             case 0:
                 if (menu_scr.number_of_players == 2)
@@ -1142,7 +1142,7 @@ public class CameraTumble : MonoBehaviour
     /// Starts a spin. Raycasts on the machine panel are blocked so it cannot be pulled again
     /// mid-spin.
     /// </summary>
-    public void machine_on() // machine //
+    public void machine_on()
     {
         StartCoroutine(random_num());
         GameObject.Find("Casino_Machine").GetComponent<CanvasGroup>().blocksRaycasts = false;
@@ -1236,7 +1236,7 @@ public class CameraTumble : MonoBehaviour
     /// The display shows the value before it is incremented. For example, sec 59 shows "59" and
     /// then rolls to 0 with minte + 1.
     /// </summary>
-    void Timer() // misc //
+    void Timer()
     {
         GameObject.Find("sec").GetComponent<Text>().text = sec.ToString();
         GameObject.Find("min").GetComponent<Text>().text = minte.ToString();

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Trigger zone that counts fallen blocks and, once more than five have entered, switches the scene
-/// to the losing screen.
+/// Trigger zone that counts fallen blocks and, once more than five have entered, shows the losing
+/// screen.
 /// </summary>
 public class show_losers : MonoBehaviour
 {
