@@ -121,9 +121,8 @@ public class CameraTumble : MonoBehaviour
         // create the parent object:
         Transform desiredParent = this.transform.parent;
         // The camera is parented to an object at pivotPoint, so rotating that object orbits the
-        // camera around the tower. Assigning .parent keeps the camera's world position. Update and
-        // LateUpdate later look this object up by the name "camParent", so the name must stay
-        // unique.
+        // camera around the tower. Assigning .parent keeps the camera's world position. Update
+        // later looks this object up by the name "camParent", so the name must stay unique.
         camParent = new GameObject("camParent");
 
         // position it at the center of the scene:
